@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class DestroySelf : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
