@@ -92,7 +92,11 @@ public class DungeonCreator : MonoBehaviour
                         gnew.GetComponent<AudioReverbZone>().maxDistance = list.Generator.MaxRoomWidth * 2;
                         break;
                     case 5:
-                        Instantiate(GenerateRandom(list.BossSpawner), pos + Vector3.up, Quaternion.Euler(rot), transform);
+                        GameObject boss = Instantiate(GenerateRandom(list.BossSpawner), pos + Vector3.up, Quaternion.Euler(rot), transform);
+                        if (boss.GetComponent<EnemySpawner>())
+                        {
+                            tracker.Spawners++;
+                        }
                         break;
                     case 6:
                         GameObject renew = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
