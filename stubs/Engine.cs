@@ -80,12 +80,11 @@ public static class Engine
 
     private static bool Ready(Component c) => !c.destroyed && c.gameObject.activeInHierarchy && (c is not Behaviour b || b.enabled);
 
-    private static void Call(List<Component> live, string message) => live.Where(Ready).ToList().ForEach(c => { if (Ready(c)) { Send(c, message); } });
+    private static void Call(List<Component> live, string message) => live.ForEach(c => { if (Ready(c)) { Send(c, message); } });
 }
 
 public enum KeyCode
 {
-    None,
     R = 114,
     Escape = 27,
     Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
