@@ -58,11 +58,12 @@ public class CharacterController : Collider
     /// <summary>Stops on each axis where it would enter a solid collider of another object.</summary>
     public void Move(Vector3 motion)
     {
+        List<(Vector3, Vector3)> solid = Physics.Colliders(-1).Where(c => !c.isTrigger && c.gameObject != gameObject).Select(c => c.Box()).ToList();
         for (int i = 0; i < 3; i++)
         {
             Vector3 at = transform.position, to = at;
             to[i] += motion[i];
-            if (!Physics.Colliders(-1).Any(c => !c.isTrigger && c.gameObject != gameObject && Overlap(Box(to), c.Box()) && !Overlap(Box(at), c.Box())))
+            if (!solid.Any(box => Overlap(Box(to), box) && !Overlap(Box(at), box)))
             {
                 transform.position = to;
             }
@@ -139,13 +140,13 @@ public static class Physics
         return hit.transform is not null;
     }
 
-    internal static IEnumerable<Collider> Colliders(int layerMask) => Engine.all.Where(g => g.activeInHierarchy && (layerMask >> g.layer & 1) != 0).SelectMany(g => g.components.OfType<Collider>()).ToList();
+    internal static List<Collider> Colliders(int layerMask) => Engine.all.Where(g => g.activeInHierarchy && (layerMask >> g.layer & 1) != 0).SelectMany(g => g.components.OfType<Collider>()).ToList();
 
     /// <summary>OnTriggerEnter, on both objects, for each trigger that starts to overlap another collider.</summary>
     internal static void Triggers()
     {
         var now = new HashSet<(Collider, Collider)>();
-        List<Collider> all = Colliders(-1).ToList();
+        List<Collider> all = Colliders(-1);
         foreach (Collider trigger in all.Where(c => c.isTrigger))
         {
             foreach (Collider other in all.Where(o => o.gameObject != trigger.gameObject && !now.Contains((o, trigger)) && Collider.Overlap(trigger.Box(), o.Box())))
