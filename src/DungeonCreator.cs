@@ -64,10 +64,14 @@ public class DungeonCreator : MonoBehaviour
                     // Grid codes: 1 filled block, 2 special room, 3 player spawn with reverb, 5
                     // boss, 6 reverb only; other values place nothing.
                     case 1:
-                        GameObject filled = Instantiate(GenerateRandom(list.FilledBlock), pos, Quaternion.identity, transform);
-                        // Raised by half its height so the block rests on the floor instead of
-                        // sinking into it.
-                        filled.transform.position = filled.transform.position + new Vector3(0, filled.transform.localScale.y / 2, 0);
+                        GameObject filledBlock = GenerateRandom(list.FilledBlock);
+                        if (filledBlock != null)
+                        {
+                            GameObject filled = Instantiate(filledBlock, pos, Quaternion.identity, transform);
+                            // Raised by half its height so the block rests on the floor instead of
+                            // sinking into it.
+                            filled.transform.position = filled.transform.position + new Vector3(0, filled.transform.localScale.y / 2, 0);
+                        }
                         break;
                     case 2:
                         GameObject specialRoom = GenerateRandom(list.SpecialBlock);
@@ -86,16 +90,24 @@ public class DungeonCreator : MonoBehaviour
 
                         break;
                     case 3:
-                        GameObject sSpawn = Instantiate(GenerateRandom(list.Spawn), pos + Vector3.up, Quaternion.Euler(rot), transform);
+                        GameObject spawn = GenerateRandom(list.Spawn);
+                        if (spawn != null)
+                        {
+                            GameObject sSpawn = Instantiate(spawn, pos + Vector3.up, Quaternion.Euler(rot), transform);
+                        }
 
                         GameObject gnew = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
                         gnew.GetComponent<AudioReverbZone>().maxDistance = list.Generator.MaxRoomWidth * 2;
                         break;
                     case 5:
-                        GameObject boss = Instantiate(GenerateRandom(list.BossSpawner), pos + Vector3.up, Quaternion.Euler(rot), transform);
-                        if (boss.GetComponent<EnemySpawner>())
+                        GameObject bossSpawner = GenerateRandom(list.BossSpawner);
+                        if (bossSpawner != null)
                         {
-                            tracker.Spawners++;
+                            GameObject boss = Instantiate(bossSpawner, pos + Vector3.up, Quaternion.Euler(rot), transform);
+                            if (boss.GetComponent<EnemySpawner>())
+                            {
+                                tracker.Spawners++;
+                            }
                         }
                         break;
                     case 6:
@@ -110,14 +122,18 @@ public class DungeonCreator : MonoBehaviour
             pos.x = 0;
             pos.z += list.FilledBlock[0].Entity.transform.localScale.z;
         }
-        GameObject floor = Instantiate(GenerateRandom(list.Floor), new Vector3(0, 0, 0), Quaternion.identity, transform);
-        // Dividing by 10 fits a floor mesh 10 units across, such as Unity's built-in plane; block
-        // 2, width 50 gives scale 10.
-        floor.transform.localScale = new Vector3(list.FilledBlock[count].Entity.transform.localScale.x * list.Generator.Width / 10, 1, list.FilledBlock[count].Entity.transform.localScale.z * list.Generator.Height / 10);
-        // Centres the floor under the grid: block 2, width 50 puts it at x 50.
-        floor.transform.position = new Vector3(list.FilledBlock[count].Entity.transform.localScale.x * list.Generator.Width / 2, 0, list.FilledBlock[count].Entity.transform.localScale.z * list.Generator.Height / 2);
+        GameObject floorBlock = GenerateRandom(list.Floor);
+        if (floorBlock != null)
+        {
+            GameObject floor = Instantiate(floorBlock, new Vector3(0, 0, 0), Quaternion.identity, transform);
+            // Dividing by 10 fits a floor mesh 10 units across, such as Unity's built-in plane; block
+            // 2, width 50 gives scale 10.
+            floor.transform.localScale = new Vector3(list.FilledBlock[count].Entity.transform.localScale.x * list.Generator.Width / 10, 1, list.FilledBlock[count].Entity.transform.localScale.z * list.Generator.Height / 10);
+            // Centres the floor under the grid: block 2, width 50 puts it at x 50.
+            floor.transform.position = new Vector3(list.FilledBlock[count].Entity.transform.localScale.x * list.Generator.Width / 2, 0, list.FilledBlock[count].Entity.transform.localScale.z * list.Generator.Height / 2);
         
-        floor.name = "Floor";
+            floor.name = "Floor";
+        }
 
         list.Generator.TextOutput();
 
@@ -145,9 +161,9 @@ public class DungeonCreator : MonoBehaviour
                 continue;
             }
 
-            // Each entry owns the slice (counter, counter + chance*max]; chances 0.5 and 0.5 split
+            // Each entry owns the slice [counter, counter + chance*max]; chances 0.5 and 0.5 split
             // the range in half.
-            if (randomNumber <= i.Chance * maxSize + probabilityCounter && randomNumber > probabilityCounter)
+            if (randomNumber <= i.Chance * maxSize + probabilityCounter && randomNumber >= probabilityCounter)
             {
                 objectWanted = i.Entity;
                 break;

@@ -56,7 +56,7 @@ public class Enemy : MonoBehaviour
         }
 
         // sightRadius also acts as attack range.
-        if (Time.time >= nextAttack && Vector3.Distance(transform.position, target.position) <= sightRadius)
+        if (Target && Time.time >= nextAttack && Vector3.Distance(transform.position, target.position) <= sightRadius)
         {
             // Attacks per second: attackSpeed 10 allows one attack every 0.1 seconds.
             nextAttack = Time.time + 1f / attackSpeed;

@@ -28,9 +28,11 @@ public class EnemySpawner : MonoBehaviour
         if (player.Length != 0)
         {
             // The integer Random.Range excludes its max, so defaults 1 and 3 give 1 or 2 enemies.
-            for(int i = 0; i < Random.Range(amountMin, amountMax); i++)
+            int amount = Random.Range(amountMin, amountMax);
+            for(int i = 0; i < amount; i++)
             {
-                GameObject gnew = Instantiate(enemy, (Vector3)(Random.insideUnitCircle * spawnRadius) + transform.position, Quaternion.identity);
+                Vector2 offset = Random.insideUnitCircle * spawnRadius;
+                GameObject gnew = Instantiate(enemy, new Vector3(offset.x, 0, offset.y) + transform.position, Quaternion.identity);
                 gnew.GetComponent<Enemy>().Target = player[0].transform;
             }
 

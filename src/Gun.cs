@@ -97,8 +97,8 @@ public class Gun : MonoBehaviour
             isReloading = false;
             reloadFinish = 0;
 
-            int req = maxAmmo > rounds ? maxAmmo + (rounds - maxAmmo) : maxAmmo;
-            ammo = req;
+            int req = maxAmmo - ammo > rounds ? rounds : maxAmmo - ammo;
+            ammo += req;
             rounds -= req;
         }
     }

@@ -43,7 +43,7 @@ public class InventoryHandler : MonoBehaviour
 
     private void Switch(int index)
     {
-        Transform target = transform.GetChild(index);
+        Transform target = index < transform.childCount ? transform.GetChild(index) : null;
         Transform curr = transform.GetChild(currentIndex);
 
         if (target)

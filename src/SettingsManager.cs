@@ -13,7 +13,7 @@ public class SettingsManager : MonoBehaviour
     {
         if (instance != null && instance != this)
         {
-            Destroy(instance);
+            Destroy(gameObject);
             return;
         }
 

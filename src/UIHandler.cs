@@ -13,7 +13,7 @@ public class UIHandler : MonoBehaviour
         {
             Unpause();
         }
-        else if (Input.GetKeyDown(KeyCode.Escape))
+        else if (Input.GetKeyDown(KeyCode.Escape) && !deathScreen.activeInHierarchy && !winScreen.activeInHierarchy)
         {
             Pause();
         }

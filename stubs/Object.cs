@@ -221,6 +221,7 @@ public class Transform : Component
     }
 
     public Transform GetChild(int index) => children[index];
+    public int childCount => children.Count;
 
     internal void Join(Transform parent)
     {

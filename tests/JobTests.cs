@@ -47,14 +47,14 @@ public class JobTests
         return Run("");
     }
 
-    private static string[] Grid(Action load)
+    private static string[] Printed(Action run)
     {
         TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
-        load();
+        run();
         Console.SetOut(console);
-        return output.ToString().Split(Environment.NewLine).Where(l => l != "" && l.All(char.IsDigit)).ToArray();
+        return output.ToString().Split(Environment.NewLine).Where(l => l != "").ToArray();
     }
 
     [Fact]
@@ -85,7 +85,7 @@ public class JobTests
     [Fact]
     public void DungeonKeepsItsRulesAndStandsWhereTheGridSays()
     {
-        string[] grid = Grid(() => Play());
+        string[] grid = Printed(() => Play());
         int width = grid[0].Length, height = grid.Length;
         string cells = string.Concat(grid);
         Assert.Matches("^1+$", string.Concat(grid.Select(row => $"{row[0]}{row[^1]}")) + grid[0] + grid[^1]);
@@ -115,7 +115,7 @@ public class JobTests
         Assert.Equal(new Vector3(width, 0, height), floor.position);
         Assert.Equal(All<EnemySpawner>().Length, Find<Tracker>().Spawners);
         Assert.True(NavMeshSurface.Baked);
-        Assert.Equal(grid, Grid(() => Engine.Load(1)));
+        Assert.Equal(grid, Printed(() => Engine.Load(1)));
     }
 
     [Fact]
@@ -182,12 +182,14 @@ public class JobTests
         Assert.Contains("ammo=10/500", Run("R *110"));
         Run("Fire1");
         Assert.Contains("ammo=9/500", Run("R *90"));
-        Assert.Contains("ammo=10/490", Run("*20"));
-        Find<Gun>().Rounds = 4;
+        Assert.Contains("ammo=10/499", Run("*20"));
+        Find<Gun>().Rounds = 1;
         Run("Fire1 *60");
-        Assert.Contains("ammo=4/0", Run("R *110"));
+        Run("");
         Run("Fire1 *60");
-        Assert.Contains("ammo=3/0", Run("R *110"));
+        Assert.Contains("ammo=9/0", Run("R *110"));
+        Run("Fire1 *60");
+        Assert.Contains("ammo=8/0", Run("R *110"));
     }
 
     [Fact]
@@ -215,6 +217,7 @@ public class JobTests
         Assert.NotNull(Find<Transform>("Marker"));
         Enemy[] enemies = Visit(Find<EnemySpawner>());
         Assert.NotEmpty(enemies);
+        Assert.All(enemies, e => Assert.Equal(1, e.transform.position.y, 0));
         Assert.All(enemies, e => Assert.Same(Find<Player>().transform, e.Target));
         Assert.Equal(spawners - 1, tracker.Spawners);
         Assert.Equal(spawners - 1, All<EnemySpawner>().Length);
@@ -229,6 +232,8 @@ public class JobTests
         Run("*300");
         Assert.True(Vector3.Distance(lickers[0].transform.position, player.transform.position) < far - 10);
         Assert.Equal(player.MaxHealth - lickers.Sum(e => e.Damage), player.Health);
+        lickers[0].Target = null;
+        Assert.Empty(Printed(() => Run("*5")));
 
         Shooter().transform.position = player.transform.position + new Vector3(0, 4, 0);
         Run("");
@@ -300,6 +305,9 @@ public class JobTests
         Vector3 at = player.transform.position;
         Assert.Contains("yaw=0.0 pitch=0.0 health=0.00 ammo=10/500", Run("Vertical=1 Mouse_X=10 Mouse_Y=10 Fire1 *5"));
         Assert.Equal(at, player.transform.position);
+        Run("Escape");
+        Run("");
+        Assert.Contains("screens=DeathScreen cursor=None timeScale=0.1 ", Run("Escape"));
     }
 
     [Fact]
@@ -329,6 +337,7 @@ public class JobTests
         Run("");
         Run("Escape");
         Assert.Contains("scene=0", Run("click TitleScreen"));
+        Assert.True(SettingsManager.Instance);
         Assert.Equal(0.02f, Time.fixedDeltaTime, 4);
     }
 }
