@@ -97,7 +97,7 @@ public class Gun : MonoBehaviour
             isReloading = false;
             reloadFinish = 0;
 
-            int req = maxAmmo - ammo > rounds ? rounds : maxAmmo - ammo;
+            int req = Mathf.Min(maxAmmo - ammo, rounds);
             ammo += req;
             rounds -= req;
         }
