@@ -49,7 +49,7 @@ public class DungeonCreator : MonoBehaviour
         int[][] maze = list.Generator.Generate();
 
 
-        Vector3 pos = new Vector3(0, 0, 0);
+        Vector3 pos = Vector3.zero;
 
         int count = 0;
 
@@ -93,7 +93,7 @@ public class DungeonCreator : MonoBehaviour
                         GameObject spawn = GenerateRandom(list.Spawn);
                         if (spawn != null)
                         {
-                            GameObject sSpawn = Instantiate(spawn, pos + Vector3.up, Quaternion.Euler(rot), transform);
+                            Instantiate(spawn, pos + Vector3.up, Quaternion.Euler(rot), transform);
                         }
 
                         GameObject gnew = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
@@ -125,7 +125,7 @@ public class DungeonCreator : MonoBehaviour
         GameObject floorBlock = GenerateRandom(list.Floor);
         if (floorBlock != null)
         {
-            GameObject floor = Instantiate(floorBlock, new Vector3(0, 0, 0), Quaternion.identity, transform);
+            GameObject floor = Instantiate(floorBlock, Vector3.zero, Quaternion.identity, transform);
             // Dividing by 10 fits a floor mesh 10 units across, such as Unity's built-in plane; block
             // 2, width 50 gives scale 10.
             floor.transform.localScale = new Vector3(list.FilledBlock[count].Entity.transform.localScale.x * list.Generator.Width / 10, 1, list.FilledBlock[count].Entity.transform.localScale.z * list.Generator.Height / 10);
