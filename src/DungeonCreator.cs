@@ -96,8 +96,8 @@ public class DungeonCreator : MonoBehaviour
                             Instantiate(spawn, pos + Vector3.up, Quaternion.Euler(rot), transform);
                         }
 
-                        GameObject gnew = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
-                        gnew.GetComponent<AudioReverbZone>().maxDistance = list.Generator.MaxRoomWidth * 2;
+                        GameObject spawnReverb = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
+                        spawnReverb.GetComponent<AudioReverbZone>().maxDistance = list.Generator.MaxRoomWidth * 2;
                         break;
                     case 5:
                         GameObject bossSpawner = GenerateRandom(list.BossSpawner);
@@ -111,8 +111,8 @@ public class DungeonCreator : MonoBehaviour
                         }
                         break;
                     case 6:
-                        GameObject renew = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
-                        renew.GetComponent<AudioReverbZone>().maxDistance = list.Generator.MaxRoomWidth * 2;    
+                        GameObject roomReverb = Instantiate(reverb, pos + Vector3.up, Quaternion.Euler(rot), transform);
+                        roomReverb.GetComponent<AudioReverbZone>().maxDistance = list.Generator.MaxRoomWidth * 2;    
                         break;
                 }
                 // Every cell steps by the first filled block's size, e.g. scale 2 puts cells 2

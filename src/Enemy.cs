@@ -42,10 +42,10 @@ public class Enemy : MonoBehaviour
 
         if (Health <= 0)
         {
-            GameObject gnew = Instantiate(deathEffect, transform.position, transform.rotation);
+            GameObject effect = Instantiate(deathEffect, transform.position, transform.rotation);
             // Random splat size between 1 and size on x and z only.
             float val = Random.Range(1f, size);
-            gnew.transform.localScale = new Vector3(val, 1, val);
+            effect.transform.localScale = new Vector3(val, 1, val);
             
             DropItems();
             

@@ -32,8 +32,8 @@ public class EnemySpawner : MonoBehaviour
             for(int i = 0; i < amount; i++)
             {
                 Vector2 offset = Random.insideUnitCircle * spawnRadius;
-                GameObject gnew = Instantiate(enemy, new Vector3(offset.x, 0, offset.y) + transform.position, Quaternion.identity);
-                gnew.GetComponent<Enemy>().Target = player[0].transform;
+                GameObject spawned = Instantiate(enemy, new Vector3(offset.x, 0, offset.y) + transform.position, Quaternion.identity);
+                spawned.GetComponent<Enemy>().Target = player[0].transform;
             }
 
             // Triggers once: the spawner lowers the shared count and removes itself.
