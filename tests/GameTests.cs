@@ -10,10 +10,10 @@ using static Program;
 // The engine's state is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each job through the scenes that the start builds, fed lines as the start feeds them.
-public class JobTests
+// Each feature through the scenes that the start builds, fed lines as the start feeds them.
+public class GameTests
 {
-    static JobTests() => Scenes.Register();
+    static GameTests() => Scenes.Register();
 
     private static T[] All<T>() where T : Component => Engine.Objects.Select(g => g.GetComponent<T>()).Where(c => c != null).ToArray();
 
